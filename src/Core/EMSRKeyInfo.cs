@@ -1,0 +1,8 @@
+namespace ALNENORManager
+{
+    public class EMSRKeyInfo
+    {
+        public int id;
+        public int version;
+    }
+}

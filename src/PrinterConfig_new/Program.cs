@@ -1,0 +1,18 @@
+using System;
+
+using System.Windows.Forms;
+using PrinterConfig.Properties;
+
+namespace PrinterConfig {
+	static class Program {
+		/// <summary>
+		/// Главная точка входа для приложения.
+		/// </summary>
+		[STAThread]
+		static void Main() {
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(new FormMain());
+		}
+	}
+}
