@@ -377,7 +377,7 @@ namespace PrinterConfig
                         foreach (XmlNode sw in xmlPrinter.SelectSingleNode("HardwareSwitches"))
                         {
                             sinfo.Append("" + sw.InnerText + ": ");
-                            if (bits[i][n] == '1') sinfo.Append(sw.InnerText + "ON"); else sinfo.Append(sw.InnerText + "OFF");
+                            if (bits[i][n] == '1') sinfo.Append("ON\r\n"); else sinfo.Append("OFF\r\n");
                             n++;
                         }
                         i++;

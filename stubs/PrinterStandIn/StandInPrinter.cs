@@ -98,7 +98,7 @@ namespace PrinterStandIn
             stored = defaults.Copy();
             current = defaults.Copy();
             this.paperName = paperName;
-            paper = new StreamWriter(new FileStream(paperName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite), Encoding.UTF8);
+            paper = new StreamWriter(new FileStream(paperName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite), new UTF8Encoding(false));
             paper.AutoFlush = true;
             head = new EmsrHead(card);
         }

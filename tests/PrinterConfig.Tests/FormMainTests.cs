@@ -70,8 +70,7 @@ namespace PrinterConfig.Tests
                 Assert.Contains("Serial: DT4500123456", info);
                 Assert.Contains("- Black mark mode", info);
                 Assert.DoesNotContain("- IrDA", info);
-                Assert.Contains("Sw2 label and black mark: Sw2 label and black markON", info);
-                Assert.Contains("Sw3 XON/XOFF: Sw3 XON/XOFFOFF", info);
+                Assert.Contains("Sw2 label and black mark: ON\r\nSw3 XON/XOFF: OFF\r\n", info);
                 Assert.Equal(10, form.Get<CheckedListBox>("lbMemory").Items.Count);
                 Assert.Equal("Normal", form.Get<ComboBox>("cbDarkness").Text);
                 Assert.Equal("Medium", form.Get<ComboBox>("cbPrintSpeed").Text);

@@ -53,6 +53,7 @@ namespace PrinterConfig.Tests
             process.Kill();
             process.WaitForExit();
             File.Delete(Port);
+            Directory.Delete(Dir, true);
         }
     }
 }
