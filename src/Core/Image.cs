@@ -107,7 +107,7 @@ namespace ALNENORManager
                 int num2 = 0;
                 while (num2 < bitmap.Width)
                 {
-                    if (numArray[(num * bitmap.Width) + num2] < 0x80)
+                    if ((numArray[(num * bitmap.Width) + num2] < 0x80) != inverse)
                     {
                         int num3 = (num * lineSize) + (num2 >> 3);
                         buffer[num3] = (byte)(buffer[num3] | ((byte)(((int) 1) << (num2 & 7))));

@@ -254,6 +254,11 @@ namespace PrinterConfig.Tests
                 form.Click("btPrintFile");
                 Assert.EndsWith("<IMAGE 16x2 centre paper.txt.1.pbm>\n<FF>\n", printer.PaperWith("pbm>\n<FF>"));
                 Assert.Equal("P1\n16 2\n1111111100000000\n1111111100000000\n", File.ReadAllText(printer.Paper + ".1.pbm"));
+                using (Bitmap logo = new Bitmap(Path.Combine(printer.Dir, "logo.png")))
+                {
+                    int lineSize;
+                    Assert.Equal(new byte[] { 0x00, 0xFF, 0x00, 0xFF }, ALNENORManager.Image.ToBlackAndWhite(logo, out lineSize, true));
+                }
             }
         }
 
