@@ -88,31 +88,25 @@ namespace ALNENORManager
 
         public void emsrEnable(bool enabled)
         {
-            this.emsrCommand(0x51, new byte[] { 1, enabled ? ((byte) 1) : ((byte) 0) });
+            this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_ENABLE, enabled ? ((byte) 1) : ((byte) 0) });
         }
 
         public void emsrEnterTamperMode()
         {
-            byte[] data = new byte[] { 5 };
-            this.emsrCommand(0x51, data);
+            this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_TAMPER });
         }
 
         public byte[] emsrGetDUKPTSerial()
         {
-            byte[] buffer2 = this.emsrCommand(0x51, new byte[] { 50 });
+            byte[] buffer = this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_DUKPT_GET_SERIAL });
             byte[] dst = new byte[10];
-            Array.Copy(buffer2, dst, dst.Length);
+            Array.Copy(buffer, dst, dst.Length);
             return dst;
         }
 
         public byte[] emsrGetEncryptedCardData()
         {
-            byte[] data = new byte[2];
-            int index = 0;
-            data[index++] = 0x22;
-            data[index++] = 0xa7;
-
-            return this.emsrCommand(0x51, data);
+            return this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_GET_ENCRYPTED_DATA, 0xa7 });
         }
 
         public string emsrGetFirmwareModel(byte[] firmware)
@@ -127,14 +121,14 @@ namespace ALNENORManager
 
         public int emsrGetFWVersion()
         {
-            byte[] buffer = this.emsrCommand(1, null);
+            byte[] buffer = this.emsrCommand(EMSR_INFO, null);
             return ((buffer[0x10] * 100) + buffer[0x11]);
         }
 
         public EMSRDeviceInfo emsrGetInfo()
         {
             EMSRDeviceInfo info = new EMSRDeviceInfo();
-            byte[] buffer = this.emsrCommand(1, null);
+            byte[] buffer = this.emsrCommand(EMSR_INFO, null);
             info.ident = Encoding.ASCII.GetString(buffer, 0, 0x10).Trim();
             info.firmwareVersion = (buffer[0x10] * 100) + buffer[0x11];
             info.firmwareVersionString = (info.firmwareVersion / 100) + "." + (info.firmwareVersion % 100).ToString("D2");
@@ -146,40 +140,40 @@ namespace ALNENORManager
         {
             switch (id)
             {
-                case 0:
+                case KEY_AES256_AUTH:
                     return "AES256 Authentication";
 
-                case 1:
+                case KEY_AES256_ENC1:
                     return "AES256 Encryption 1";
 
-                case 3:
+                case KEY_AES256_ENC2:
                     return "AES256 Encryption 2";
 
-                case 4:
+                case KEY_AES256_ENC3:
                     return "AES256 Encryption 3";
 
-                case 2:
+                case KEY_AES256_LOADING:
                     return "AES256 KEK";
 
-                case 0x10:
+                case KEY_TMK:
                     return "TMK";
 
-                case 0x20:
+                case KEY_DUKPT_MASTER1:
                     return "DUKPT 1";
 
-                case 0x21:
+                case KEY_DUKPT_MASTER2:
                     return "DUKPT 2";
 
-                case 0x22:
+                case KEY_DUKPT_MASTER3:
                     return "DUKPT 3";
 
-                case 9:
+                case KEY_AES128_ENC1:
                     return "AES128 Encryption 1";
 
-                case 11:
+                case KEY_AES128_ENC2:
                     return "AES128 Encryption 2";
 
-                case 12:
+                case KEY_AES128_ENC3:
                     return "AES128 Encryption 3";
             }
             return "Unknown";
@@ -187,31 +181,31 @@ namespace ALNENORManager
 
         public EMSRKeysInfo emsrGetKeysInfo()
         {
-            byte[] buffer = this.emsrCommand(0x51, new byte[] { 40 });
+            byte[] buffer = this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_GET_SECURITY_INFO });
             EMSRKeysInfo info = new EMSRKeysInfo { tampered = buffer[0] != 0 };
-            int num = 0;
+            int count = 0;
 
             for (int i = 1; i < buffer.Length; i += 5)
             {
-                int num3 = ((buffer[i + 1] << 0x18) | (buffer[i + 2] << 0x10)) | (buffer[i + 3] << 8) | buffer[i + 4];
+                int version = (buffer[i + 1] << 0x18) | (buffer[i + 2] << 0x10) | (buffer[i + 3] << 8) | buffer[i + 4];
 
-                if (num3 != 0)
+                if (version != 0)
                 {
-                    num++;
+                    count++;
                 }
             }
-            info.keys = new EMSRKeyInfo[num];
-            num = 0;
+            info.keys = new EMSRKeyInfo[count];
+            count = 0;
             for (int j = 1; j < buffer.Length; j += 5)
             {
-                int num5 = ((buffer[j + 1] << 0x18) | (buffer[j + 2] << 0x10)) | (buffer[j + 3] << 8) | buffer[j + 4];
+                int version = (buffer[j + 1] << 0x18) | (buffer[j + 2] << 0x10) | (buffer[j + 3] << 8) | buffer[j + 4];
 
-                if (num5 != 0)
+                if (version != 0)
                 {
-                    info.keys[num] = new EMSRKeyInfo();
-                    info.keys[num].id = buffer[j] & 0xff;
-                    info.keys[num].version = num5;
-                    num++;
+                    info.keys[count] = new EMSRKeyInfo();
+                    info.keys[count].id = buffer[j];
+                    info.keys[count].version = version;
+                    count++;
                 }
             }
             return info;
@@ -219,22 +213,21 @@ namespace ALNENORManager
 
         public int emsrGetKeyVersion(int keyID)
         {
-            byte[] buffer = this.emsrCommand(0x51, new byte[] { 40, (byte) keyID });
+            byte[] buffer = this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_GET_SECURITY_INFO, (byte) keyID });
             return (buffer[2] << 0x18) | (buffer[3] << 0x10) | (buffer[4] << 8) | buffer[5];
         }
 
         public string emsrGetModel()
         {
-            byte[] buffer = this.emsrCommand(1, null);
+            byte[] buffer = this.emsrCommand(EMSR_INFO, null);
             return Encoding.ASCII.GetString(buffer, 0, 0x10).Trim();
         }
 
         public int emsrGetReadTracks()
         {
-            byte[] data = new byte[] { 4 };
             try
             {
-                byte[] buffer = this.emsrCommand(0x51, data);
+                byte[] buffer = this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_GET_READ_TRACKS });
                 return buffer[0];
             }
             catch (EMSRException)
@@ -247,8 +240,7 @@ namespace ALNENORManager
         {
             if (this.emsrSerial == null)
             {
-
-                byte[] buffer = this.emsrCommand(2, new byte[] { 12 });
+                byte[] buffer = this.emsrCommand(EMSR_COMMON, new byte[] { EMSR_SUB_GET_SERIAL });
                 this.emsrSerial = new byte[0x10];
                 Array.Copy(buffer, this.emsrSerial, this.emsrSerial.Length);
             }
@@ -257,7 +249,7 @@ namespace ALNENORManager
 
         public bool emsrIsEncryptionSupported(int encryption)
         {
-            byte[] buffer = this.emsrCommand(0x51, new byte[] { 0x30 });
+            byte[] buffer = this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_GET_SUPPORTED_ENCRYPTIONS });
             int index = 0;
 
             while (index < buffer.Length)
@@ -273,90 +265,90 @@ namespace ALNENORManager
 
         public bool emsrIsTampered()
         {
-            byte[] buffer = this.emsrCommand(0x51, new byte[] { 40, 0x10 });
+            byte[] buffer = this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_GET_SECURITY_INFO, KEY_TMK });
             return (buffer[0] != 0);
         }
 
         public void emsrLoadKeyRaw(byte[] keyData)
         {
-            this.emsrCommand(0x51, keyData);
+            this.emsrCommand(EMSR_EMSR, keyData);
         }
 
         public void emsrSetEncryption(int encryption, byte[] param)
         {
-            int num = (param != null) ? param.Length : 0;
-            byte[] data = new byte[2 + num];
+            int length = (param != null) ? param.Length : 0;
+            byte[] data = new byte[2 + length];
             int index = 0;
 
-            data[index++] = 0x31;
+            data[index++] = EMSR_SET_ENCRYPTION;
             data[index++] = (byte) encryption;
-            if (num > 0)
+            if (length > 0)
             {
-                Array.Copy(param, 0, data, index, num);
-                index += num;
+                Array.Copy(param, 0, data, index, length);
+                index += length;
             }
-            this.emsrCommand(0x51, data);
+            this.emsrCommand(EMSR_EMSR, data);
         }
 
         public void emsrUpdateFirmware(byte[] fwSign, byte[] firmware, ProgressEventHandler onProgress)
         {
             int size = 0x100;
-            int num2 = 0;
+            int retries = 0;
             if (onProgress != null)
             {
                 onProgress(0, "Initializing");
             }
-            this.emsrCommand(0x51, fwSign);
+            this.emsrCommand(EMSR_EMSR, fwSign);
             while (true)
             {
                 try
                 {
-                    this.emsrCommand(0x51, new byte[] { 240 });
+                    this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_FW_UPDATE_START });
                     byte[] data = new byte[1 + size];
-                    data[0] = 0xf1;
-                    int num3 = 0;
-                    while (num3 < firmware.Length)
+                    data[0] = EMSR_SUB_FW_UPDATE_WRITE;
+                    int offset = 0;
+                    while (offset < firmware.Length)
                     {
-                        int num4 = firmware.Length - num3;
-                        if (num4 > size)
+                        int length = firmware.Length - offset;
+                        if (length > size)
                         {
-                            num4 = size;
+                            length = size;
                         }
-                        Array.Copy(firmware, num3, data, 1, num4);
-                        int num5 = 0;
+                        Array.Copy(firmware, offset, data, 1, length);
+                        int blockRetries = 0;
                         while (true)
                         {
                             try
                             {
-                                this.emsrCommand(0x51, data, 1 + num4);
+                                this.emsrCommand(EMSR_EMSR, data, 1 + length);
                                 break;
                             }
                             catch (Exception exception)
                             {
-                                Debug.WriteLine("Write block " + num3 + " failed: " + exception.Message);
-                                if (num5 >= 3)
+                                Debug.WriteLine("Write block " + offset + " failed: " + exception.Message);
+                                if (blockRetries >= 3)
                                 {
                                     throw exception;
                                 }
                             }
-                            num5++;
+                            blockRetries++;
                         }
-                        num3 += num4;
+                        offset += length;
                         if (onProgress != null)
                         {
-                            onProgress((num3 * 100) / firmware.Length, "Writing");
+                            onProgress((offset * 100) / firmware.Length, "Writing");
                         }
                     }
-                    this.emsrCommand(0x51, new byte[] { 0xf2 });
+                    this.emsrCommand(EMSR_EMSR, new byte[] { EMSR_SUB_FW_UPDATE_END });
                 }
-                catch (Exception exception2)
+                catch (Exception exception)
                 {
-                    Debug.WriteLine("Write operation failed: " + exception2.Message);
-                    if (num2 >= 3)
+                    Debug.WriteLine("Write operation failed: " + exception.Message);
+                    if (retries >= 3)
                     {
                         throw;
                     }
-                    num2++;
+                    retries++;
                     continue;
                 }
                 break;
@@ -365,7 +357,7 @@ namespace ALNENORManager
             {
                 onProgress(100, "Finalizing");
             }
-            this.emsrCommand(2, new byte[] { 6 });
+            this.emsrCommand(EMSR_COMMON, new byte[] { EMSR_SUB_RESTART });
             if (onProgress != null)
             {
                 onProgress(100, "Complete");
