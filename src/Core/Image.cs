@@ -13,62 +13,62 @@ namespace ALNENORManager
 
         private static void ConvertARGBToGrayscale(int[] argb, int width, int height)
         {
-            int num = width * height;
+            int count = width * height;
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
-                int num3 = (argb[i] >> 0x10) & 0xff;
-                int num4 = (argb[i] >> 8) & 0xff;
-                int num5 = argb[i] & 0xff;
-                int num6 = (((num3 * 0x13) + (num4 * 0x26)) + (num5 * 7)) >> 6 & 0xff;
+                int red = (argb[i] >> 0x10) & 0xff;
+                int green = (argb[i] >> 8) & 0xff;
+                int blue = argb[i] & 0xff;
+                int gray = (((red * 0x13) + (green * 0x26)) + (blue * 7)) >> 6 & 0xff;
 
-                argb[i] = num6;
+                argb[i] = gray;
             }
         }
 
         private static void DitherImageByFloydSteinberg(int[] grayscale, int width, int height)
         {
-            int num = width - 1;
-            int num2 = height - 1;
-            int[] numArray = new int[] { 3, 5, 1 };
+            int lastColumn = width - 1;
+            int lastRow = height - 1;
+            int[] weights = new int[] { 3, 5, 1 };
             int index = 0;
 
             for (int i = 0; i < height; i++)
             {
                 for (int j = 0; j < width; j++)
                 {
-                    int num5 = grayscale[index];
-                    int num6;
-                    if (num5 < 0x80)
+                    int pixel = grayscale[index];
+                    int error;
+                    if (pixel < 0x80)
                     {
                         grayscale[index] = 0;
-                        num6 = num5;
+                        error = pixel;
                     }
                     else
                     {
                         grayscale[index] = 0xff;
-                        num6 = num5 - 0xff;
+                        error = pixel - 0xff;
                     }
-                    if (j != num)
+                    if (j != lastColumn)
                     {
-                        int num7 = grayscale[index + 1] + ((num6 * 7) / 0x10);
-                        num7 = (num7 < 0) ? 0 : ((num7 > 0xff) ? 0xff : num7);
-                        grayscale[index + 1] = num7;
+                        int value = grayscale[index + 1] + ((error * 7) / 0x10);
+                        value = (value < 0) ? 0 : ((value > 0xff) ? 0xff : value);
+                        grayscale[index + 1] = value;
                     }
-                    if (i != num2)
+                    if (i != lastRow)
                     {
-                        int num8 = -1;
-                        int num9 = 0;
-                        while (num8 <= 1)
+                        int dx = -1;
+                        int weightIndex = 0;
+                        while (dx <= 1)
                         {
-                            if (((j + num8) >= 0) && ((j + num8) < width))
+                            if (((j + dx) >= 0) && ((j + dx) < width))
                             {
-                                int num10 = grayscale[(index + width) + num8] + ((num6 * numArray[num9]) / 0x10);
-                                num10 = (num10 < 0) ? 0 : ((num10 > 0xff) ? 0xff : num10);
-                                grayscale[(index + width) + num8] = num10;
+                                int value = grayscale[(index + width) + dx] + ((error * weights[weightIndex]) / 0x10);
+                                value = (value < 0) ? 0 : ((value > 0xff) ? 0xff : value);
+                                grayscale[(index + width) + dx] = value;
                             }
-                            num8++;
-                            num9++;
+                            dx++;
+                            weightIndex++;
                         }
                     }
                     index++;
@@ -84,37 +84,37 @@ namespace ALNENORManager
             BitmapData bitmapdata = bitmap.LockBits(rect, ImageLockMode.ReadOnly, pixelFormat);
             IntPtr source = bitmapdata.Scan0;
 
-            int[] destination = new int[bitmap.Width * bitmap.Height];
-            Marshal.Copy(source, destination, 0, destination.Length);
+            int[] pixels = new int[bitmap.Width * bitmap.Height];
+            Marshal.Copy(source, pixels, 0, pixels.Length);
             bitmap.UnlockBits(bitmapdata);
-            ConvertARGBToGrayscale(destination, bitmap.Width, bitmap.Height);
-            DitherImageByFloydSteinberg(destination, bitmap.Width, bitmap.Height);
-            return destination;
+            ConvertARGBToGrayscale(pixels, bitmap.Width, bitmap.Height);
+            DitherImageByFloydSteinberg(pixels, bitmap.Width, bitmap.Height);
+            return pixels;
         }
 
         public static byte[] ToBlackAndWhite(Bitmap bitmap, out int lineSize, bool inverse)
         {
-            int[] numArray = DitherImage(bitmap);
+            int[] pixels = DitherImage(bitmap);
             lineSize = bitmap.Width / 8;
             if ((bitmap.Width % 8) > 0)
             {
                 lineSize++;
             }
             byte[] buffer = new byte[lineSize * bitmap.Height];
-            int num = 0;
-            while (num < bitmap.Height)
+            int y = 0;
+            while (y < bitmap.Height)
             {
-                int num2 = 0;
-                while (num2 < bitmap.Width)
+                int x = 0;
+                while (x < bitmap.Width)
                 {
-                    if ((numArray[(num * bitmap.Width) + num2] < 0x80) != inverse)
+                    if ((pixels[(y * bitmap.Width) + x] < 0x80) != inverse)
                     {
-                        int num3 = (num * lineSize) + (num2 >> 3);
-                        buffer[num3] = (byte)(buffer[num3] | ((byte)(((int) 1) << (num2 & 7))));
+                        int index = (y * lineSize) + (x >> 3);
+                        buffer[index] = (byte)(buffer[index] | (1 << (x & 7)));
                     }
-                    num2++;
+                    x++;
                 }
-                num++;
+                y++;
             }
 
             return buffer;

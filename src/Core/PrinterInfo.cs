@@ -21,7 +21,7 @@ namespace ALNENORManager
 
         public bool GetBit(int nbyte, int nbit)
         {
-            return ((this.infoBytes[nbyte] & (((int) 1) << nbit)) != 0);
+            return (this.infoBytes[nbyte] & (1 << nbit)) != 0;
         }
     }
 }
