@@ -1,7 +1,5 @@
 namespace EvleDor
 {
-    using System;
-    using System.Runtime.CompilerServices;
 
     internal class Errors
     {
@@ -92,69 +90,69 @@ namespace EvleDor
 
         public static string getErrorDescription(int code)
         {
-            if (code <= -11001)
+            if (code <= DT_EMSR_EINVALID_COMMAND)
             {
-                if (code <= -16501)
+                if (code <= DT_PPAD_EGENERAL)
                 {
-                    if (code <= -16516)
+                    if (code <= DT_PPAD_EHARDWARE)
                     {
                         switch (code)
                         {
-                            case -16534:
+                            case DT_PPAD_EDUPLICATE_KEY:
                                 return "Duplicated key";
 
-                            case -16533:
+                            case DT_PPAD_EWRONG_KEY:
                                 return "Wrong key format";
 
-                            case -16532:
+                            case DT_PPAD_ENO_TMK:
                                 return "TMK is not loaded. The action cannot be executed";
 
-                            case -16531:
+                            case DT_PPAD_ENOT_PERMITTED:
                                 return "The action is not permited";
 
-                            case -16530:
+                            case DT_PPAD_EINVALID_SEQUENCE:
                                 return "Invalid sequence";
 
-                            case -16529:
+                            case DT_PPAD_ELIMIT_REACHED:
                                 return "Limit reached";
 
-                            case -16528:
+                            case DT_PPAD_ENOT_INITIALIZED:
                                 return "Not initialized";
 
-                            case -16527:
+                            case DT_PPAD_EINVALID_REMAINDER:
                                 return "Issuer or ICC key invalid remainder length";
 
-                            case -16526:
+                            case DT_PPAD_EINVALID_PIN:
                                 return "The PIN length is <4 or >12";
 
-                            case -16525:
+                            case DT_PPAD_EINVALID_KEY:
                                 return "Invalid key (or missing)";
 
-                            case -16524:
+                            case DT_PPAD_EHAL:
                                 return "Error code is returned from HAL functions";
 
-                            case -16523:
+                            case DT_PPAD_ESCR:
                                 return "Error in smart card reader";
 
-                            case -16522:
+                            case DT_PPAD_EINVALID_KEY_FORMAT:
                                 return "Invalid key format";
 
-                            case -16521:
+                            case DT_PPAD_EINVALID_PASSWORD:
                                 return "Incorrent password";
 
-                            case -16520:
+                            case DT_PPAD_EINVALID_HEADER:
                                 return "Invalid data in header";
 
-                            case -16519:
+                            case DT_PPAD_EINVALID_SIGNATURE:
                                 return "Invalid signature";
 
-                            case -16518:
+                            case DT_PPAD_ECANCELLED:
                                 return "The button CANCEL is pressed";
 
-                            case -16517:
+                            case DT_PPAD_EINVALID_CRC:
                                 return "Inalid CRC";
 
-                            case -16516:
+                            case DT_PPAD_EHARDWARE:
                                 return "Hardware error";
                         }
                     }
@@ -162,49 +160,49 @@ namespace EvleDor
                     {
                         switch (code)
                         {
-                            case -16515:
+                            case DT_PPAD_EFLASH:
                                 return "Error in flash commands";
 
-                            case -16514:
+                            case DT_PPAD_EPIN_LIMIT_EXCEEDED:
                                 return "Pin entering limit exceed";
 
-                            case -16513:
+                            case DT_PPAD_ENOT_SUPPORTED:
                                 return "Operation not supported";
 
-                            case -16512:
+                            case DT_PPAD_EINVALID_DEVICE:
                                 return "Calling of non-existing device";
 
-                            case -16511:
+                            case DT_PPAD_EINVALID_KEY_ATTRIBUTES:
                                 return "Invalid key attributes (usage)";
 
-                            case -16510:
+                            case DT_PPAD_EINVALID_KEY_NUMBER:
                                 return "Invalid key number";
 
-                            case -16509:
+                            case DT_PPAD_ETIMEOUT:
                                 return "Timeout occured";
 
-                            case -16508:
+                            case DT_PPAD_ENO_DATA:
                                 return "There is no data to be returned";
 
-                            case -16507:
+                            case DT_PPAD_ENO_PERMISSION:
                                 return "The action is not permitted in current state";
 
-                            case -16506:
+                            case DT_PPAD_EINVALID_LENGTH:
                                 return "Length is outside limits";
 
-                            case -16505:
+                            case DT_PPAD_EINVALID_VALUE:
                                 return "Value is outside limits";
 
-                            case -16504:
+                            case DT_PPAD_EINVALID_ADDRESS:
                                 return "Address is outside limits";
 
-                            case -16503:
+                            case DT_PPAD_EINVALID_PARAMETER:
                                 return "Invalid paremeter";
 
-                            case -16502:
+                            case DT_PPAD_EINVALID_COMMAND:
                                 return "Invalid command or subcommand code";
 
-                            case -16501:
+                            case DT_PPAD_EGENERAL:
                                 return "Generic error";
                         }
                     }
@@ -213,34 +211,34 @@ namespace EvleDor
                 {
                     switch (code)
                     {
-                        case -11023:
+                        case DT_EMSR_EHARDWARE:
                             return "Encrypted magnetic head hardware failure";
 
-                        case -11022:
+                        case DT_EMSR_EINVALID_SIGNATURE:
                             return "Encrypted magnetic head invalid signature";
 
-                        case -11021:
+                        case DT_EMSR_ETAMPERED:
                             return "Encrypted magnetic head is tampered";
 
-                        case -11020:
+                        case DT_EMSR_EINVALID_LENGTH:
                             return "Encrypted magnetic head invalid data length";
 
-                        case -11006:
+                        case DT_EMSR_ENO_DATA:
                             return "Encrypted magnetic head no data available";
 
-                        case -11005:
+                        case DT_EMSR_ENO_RESPONSE:
                             return "Encrypted magnetic head command no response from the magnetic chip";
 
-                        case -11004:
+                        case DT_EMSR_ESYNTAX:
                             return "Encrypted magnetic head command syntax error";
 
-                        case -11003:
+                        case DT_EMSR_ECARD:
                             return "Encrypted magnetic head card error";
 
-                        case -11002:
+                        case DT_EMSR_ENO_PERMISSION:
                             return "Encrypted magnetic head no permission error";
 
-                        case -11001:
+                        case DT_EMSR_EINVALID_COMMAND:
                             return "Encrypted magnetic head invalid command sent";
                     }
                 }
@@ -249,73 +247,73 @@ namespace EvleDor
             {
                 switch (code)
                 {
-                    case 0:
+                    case DT_ENONE:
                         return "Operation successful";
 
-                    case -1:
+                    case DT_EGENERAL:
                         return "General error / Unknown error";
 
-                    case -2:
+                    case DT_ECREATE:
                         return "Create error";
 
-                    case -3:
+                    case DT_EOPEN:
                         return "Open error";
 
-                    case -4:
+                    case DT_ECLOSE:
                         return "Close error";
 
-                    case -5:
+                    case DT_EBUSY:
                         return "Device or resource busy";
 
-                    case -6:
+                    case DT_ETIMEOUT:
                         return "Timeout expired";
 
-                    case -7:
+                    case DT_ENOSUPPORTED:
                         return "Unsupported method or operation";
 
-                    case -8:
+                    case DT_EMEMORY:
                         return "Memory allocation error";
 
-                    case -9:
+                    case DT_EPARAM:
                         return "Invalid parameter";
 
-                    case -10:
+                    case DT_EIO:
                         return "Input/Output error";
 
-                    case -11:
+                    case DT_ECRC:
                         return "CRC error";
 
-                    case -12:
+                    case DT_EFLASH:
                         return "Flash error";
 
-                    case -13:
+                    case DT_EEEPROM:
                         return "EEPROM error";
 
-                    case -14:
+                    case DT_EDEVICE:
                         return "Device error";
 
-                    case -15:
+                    case DT_ENOIMPLEMENTED:
                         return "The operation is not implemented";
 
-                    case -16:
+                    case DT_ENOEXIST:
                         return "The device or resource does not exists";
 
-                    case -17:
+                    case DT_EINVALID_CMD:
                         return "Invalid command";
 
-                    case -18:
+                    case DT_ENOT_EXIST_OBJECT:
                         return "Not exist object";
 
-                    case -19:
+                    case DT_ENOMORE:
                         return "No more items";
 
-                    case -20:
+                    case DT_EFAILED:
                         return "Command Failed";
 
-                    case -21:
+                    case DT_EINVALID:
                         return "Invalid command";
 
-                    case -22:
+                    case DT_ENOT_REGISTERED:
                         return "Not registered";
                 }
             }
