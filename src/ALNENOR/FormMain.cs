@@ -127,7 +127,7 @@ namespace PrinterConfig
             btWrite.Enabled = false;
             ssStatus.Enabled = true;
         }
-        private void Form1_Load(object sender, EventArgs e)
+        private void FormMain_Load(object sender, EventArgs e)
         {
             cbPort.Items.AddRange(System.IO.Ports.SerialPort.GetPortNames());
             cbPort.SelectedIndex = cbPort.Items.IndexOf(Properties.Settings.Default.Port);
@@ -138,7 +138,7 @@ namespace PrinterConfig
 
             DisableControls();
         }
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             Properties.Settings.Default.Port = cbPort.Text;
             Properties.Settings.Default.Speed = int.Parse((string)cbSpeed.Items[cbSpeed.SelectedIndex]);
@@ -410,7 +410,7 @@ namespace PrinterConfig
                     string[] dens = xmlPrinter.SelectSingleNode("Intensity").InnerText.Split(',');
                     for (int j = 0; j < dens.Length; j++)
                     {
-                        cbDarkness.Items.Add(dens[j].ToString());
+                        cbDarkness.Items.Add(dens[j]);
                     }
 
                     cbDarkness.SelectedIndex = int.Parse(bits[i++]);
@@ -418,7 +418,7 @@ namespace PrinterConfig
                     string[] speeds = xmlPrinter.SelectSingleNode("PrintSpeed").InnerText.Split(',');
                     for (int j = 0; j < speeds.Length; j++)
                     {
-                        cbPrintSpeed.Items.Add(speeds[j].ToString());
+                        cbPrintSpeed.Items.Add(speeds[j]);
                     }
                     cbPrintSpeed.SelectedIndex = this.IntDef(bits[i++], 0, cbPrintSpeed.Items.Count - 1, 0);
                     try { numAutoOff.Value = int.Parse(bits[i++]); }
@@ -568,11 +568,11 @@ namespace PrinterConfig
                     for (int i = 0; i < lbMemory.Items.Count; i++)
                     {
                         if (lbMemory.GetItemChecked(i))
-                            cmd.Append((char)'1');
+                            cmd.Append('1');
                         else
-                            cmd.Append((char)'0');
+                            cmd.Append('0');
                     }
-                    cmd.Append((char)'\0');
+                    cmd.Append('\0');
                     prn.prnWrite(Encoding.ASCII.GetBytes(cmd.ToString()));
                 }
 
@@ -633,20 +633,20 @@ namespace PrinterConfig
                 {
                     StringBuilder cmd = new StringBuilder();
                     cmd.Append((char)0x1B);
-                    cmd.Append((char)'y');
-                    cmd.Append((char)'W');
-                    cmd.Append((char)'I');
-                    cmd.Append((char)'F');
-                    cmd.Append((char)'I');
-                    cmd.Append((char)':');
+                    cmd.Append('y');
+                    cmd.Append('W');
+                    cmd.Append('I');
+                    cmd.Append('F');
+                    cmd.Append('I');
+                    cmd.Append(':');
                     cmd.Append((char)0x01 + hexToString(ipAddress.GetAddressBytes()));
                     cmd.Append((char)0x02 + hexToString(ipMask.GetAddressBytes()));
                     cmd.Append((char)0x03 + hexToString(ipGateway.GetAddressBytes()));
                     cmd.Append((char)0x04 + (cbDHCP.Checked ? "D" : "F"));
                     cmd.Append((char)0x05 + ((int)numPort.Value).ToString("X4"));
-                    cmd.Append((char)0x06 + ((int)cbNetMode.SelectedIndex).ToString("X1"));
+                    cmd.Append((char)0x06 + cbNetMode.SelectedIndex.ToString("X1"));
                     cmd.Append((char)0x07 + ((int)numIBSSChannel.Value).ToString("X1"));
-                    cmd.Append((char)0x08 + ((int)cbRegion.SelectedIndex).ToString("X1"));
+                    cmd.Append((char)0x08 + cbRegion.SelectedIndex.ToString("X1"));
                     cmd.Append((char)0x09 + tbSSID.Text);
                     cmd.Append((char)0x0D + tbPassword.Text);
                     cmd.Append((char)0x00);
@@ -728,15 +728,15 @@ namespace PrinterConfig
                         for (int i = 0; i < ((CheckedListBox)ctrl).Items.Count; i++)
                         {
                             if (((CheckedListBox)ctrl).GetItemChecked(i))
-                                b.Append((char)'1');
+                                b.Append('1');
                             else
-                                b.Append((char)'0');
+                                b.Append('0');
                         }
                         prm.InnerText = b.ToString();
                     }
                     if (ctrl is IPAddressControlLib.IPAddressControl)
                     {
-                        prm.InnerText = ((Control)(IPAddressControlLib.IPAddressControl)ctrl).Text;
+                        prm.InnerText = ctrl.Text;
                     }
                     if (ctrl is NumericUpDown)
                     {
@@ -804,7 +804,7 @@ namespace PrinterConfig
                     }
                     if (ctrl is IPAddressControlLib.IPAddressControl)
                     {
-                        ((Control)(IPAddressControlLib.IPAddressControl)ctrl).Text = value;
+                        ctrl.Text = value;
                     }
                     if (ctrl is NumericUpDown)
                     {
@@ -2117,8 +2117,8 @@ namespace PrinterConfig
             this.Name = "FormMain";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "PrinterConfig 1.8";
-            this.FormClosing += new FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new EventHandler(this.Form1_Load);
+            this.FormClosing += new FormClosingEventHandler(this.FormMain_FormClosing);
+            this.Load += new EventHandler(this.FormMain_Load);
             this.gbGeneral.ResumeLayout(false);
             this.gbGeneral.PerformLayout();
             ((ISupportInitialize)(this.numAutoOff)).EndInit();
