@@ -328,6 +328,8 @@ namespace PrinterConfig
             ResetInfo();
             cbProfiles1.Text = "Current";
             blackMark = false;
+            gbBlackmark.Enabled = gbGap.Enabled = gbPeeler.Enabled = gbWifi.Enabled = false;
+            numPeeler.Enabled = numPeelerFeed.Enabled = true;
             Execute("Reading settings", true, delegate(ALNENORManager.Printer prn)
             {
                 bool found = false;
@@ -495,11 +497,12 @@ namespace PrinterConfig
                             cbDHCP.Checked = wfl[i++].Equals("D");
                             numPort.Value = Convert.ToUInt32(wfl[i++], 16);
                             cbNetMode.SelectedIndex = wfl[i++][0] - '0';
+                            cbRegion.SelectedIndex = wfl[i + 1][0] - '0';  //before the channel, which a region change resets
                             if (wfl[i][0] >= '0' && wfl[i][0] <= '9')
                                 numIBSSChannel.Value = wfl[i++][0] - '0';
                             else
                                 numIBSSChannel.Value = wfl[i++][0] - 'A' + 10;
-                            cbRegion.SelectedIndex = wfl[i++][0] - '0';
+                            i++;
                             tbSSID.Text = wfl[i++];
                             i += 3;
                             tbPassword.Text = wfl[i++];
@@ -865,7 +868,7 @@ namespace PrinterConfig
                     }
                 }else
                 {
-                    Bitmap img = new Bitmap(cbPrintFile.Text);
+                    using (Bitmap img = new Bitmap(cbPrintFile.Text))
                     for (int i = 0; i < numLabels.Value; i++)
                     {
                         prn.PrintImage(img,1);

@@ -91,14 +91,19 @@ namespace PrinterConfig.Tests
         [Fact]
         public void ReadSettingsOfAModelWithoutSwitchesOrCapabilitiesLeavesTheirGroupsOff()
         {
+            using (StandIn full = new StandIn("DPP-450"))
             using (StandIn printer = new StandIn("DPP-250"))
-            using (FormDriver form = Read(printer))
+            using (FormDriver form = Read(full))
             {
+                form.Get<ComboBox>("cbPort").SelectedItem = printer.Port;
+                form.Click("btRead");
                 Assert.DoesNotContain("Hardware switches", form.Get<TextBox>("tbInfo").Text);
                 Assert.Empty(form.Get<CheckedListBox>("lbMemory").Items);
                 Assert.Equal("Normal", form.Get<ComboBox>("cbDarkness").Text);
-                Assert.False(form.Get<GroupBox>("gbBlackmark").Enabled);
-                Assert.False(form.Get<GroupBox>("gbWifi").Enabled);
+                foreach (string group in new[] { "gbBlackmark", "gbGap", "gbPeeler", "gbWifi" })
+                    Assert.False(form.Get<GroupBox>(group).Enabled);
+                form.Click("btWrite");
+                Assert.Equal("Complete!", form.Status);
             }
         }
 
@@ -140,6 +145,8 @@ namespace PrinterConfig.Tests
                     form.Get<NumericUpDown>("numPeelerFeed").Value = 40;
                     form.Get<Control>("ipAddress").Text = "10.1.2.3";
                     form.Get<TextBox>("tbSSID").Text = "Office";
+                    form.Get<ComboBox>("cbNetMode").SelectedIndex = 1;
+                    form.Get<NumericUpDown>("numIBSSChannel").Value = 6;
                     form.Click("btWrite");
                     Assert.Equal("Complete!", form.Status);
                     Assert.Contains("Printer has been turned off, please turn it on in order to work with it again.", form.Messages);
@@ -154,6 +161,7 @@ namespace PrinterConfig.Tests
                     Assert.Equal(40, form.Get<NumericUpDown>("numPeelerFeed").Value);
                     Assert.Equal("10.1.2.3", form.Get<Control>("ipAddress").Text);
                     Assert.Equal("Office", form.Get<TextBox>("tbSSID").Text);
+                    Assert.Equal(6, form.Get<NumericUpDown>("numIBSSChannel").Value);
                 }
             }
         }
